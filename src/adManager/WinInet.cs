@@ -1,0 +1,14 @@
+using System.Text;
+using System.Runtime.InteropServices;
+
+namespace adManager
+{
+ public class WinInet
+ {
+     /// <summary>
+     /// Passes the handle as uint. A nonzero result means success.
+     /// </summary>
+     [DllImport("Wininet.dll")]
+    public static extern int InternetSetOption(uint hInternet, uint dwOption, System.Text.StringBuilder lpBuffer, uint dwBufferLength);
+   }
+}
