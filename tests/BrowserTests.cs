@@ -1,7 +1,8 @@
 using System;
 using System.IO;
+using System.Management;
 using System.Windows.Forms;
-using adManager;
+using Microsoft.Win32;
 using Xunit;
 
 // The tests share the process's ApplicationData (XDG_CONFIG_HOME) and registry.
@@ -12,6 +13,7 @@ namespace adManager.Tests
     public class BrowserTests
     {
         const string Prefs = "user_pref(\"network.proxy.http\", \"old\");\r\nuser_pref(\"network.proxy.type\", 0);\r\n";
+        const string IeKey = "Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings";
         const string OperaIni = "[User Prefs]\r\nA=1\r\n[Proxy]\r\nhttp server=old:80\r\nUse HTTP=0\r\n\r\n[Other]\r\nB=2\r\n";
 
         // A fresh folder as ApplicationData, with a Firefox profile and an Opera profile when asked.
@@ -31,10 +33,23 @@ namespace adManager.Tests
             return dir;
         }
 
+        // Creates the Internet Settings keys that Windows always has, of the current user and under
+        // HKEY_USERS, and opens both anew.
+        static RegistryKey[] IeKeys()
+        {
+            string sid = "";
+            foreach (ManagementObject user in new ManagementObjectSearcher("SELECT * FROM Win32_UserAccount WHERE Name='" + Environment.UserName + "'").Get())
+                sid = user.GetPropertyValue("SID").ToString();
+            Registry.CurrentUser.CreateSubKey(IeKey).Close();
+            Registry.Users.CreateSubKey(sid + "\\" + IeKey).Close();
+            return new RegistryKey[] { Registry.CurrentUser.OpenSubKey(IeKey), Registry.Users.OpenSubKey(sid + "\\" + IeKey) };
+        }
+
         [Fact]
         public void WindowSetsEveryBrowserFromItsFields()
         {
             string dir = AppData(true);
+            IeKeys();
             using (Form1 form = new Form1(new string[] { "localhost", "3128" }))
             {
                 form.Show();
@@ -43,10 +58,38 @@ namespace adManager.Tests
 
                 ((Button)form.Controls["buttonSet"]).PerformClick();
 
-                Assert.Equal("Internet Explorer: False\nFirefox: True\nOpera: True", form.Controls["labelResult"].Text);
+                Assert.Equal("Internet Explorer: True\nFirefox: True\nOpera: True", form.Controls["labelResult"].Text);
                 Assert.Contains("\"localhost\"", File.ReadAllText(dir + "/Mozilla/Firefox/Profiles/abc.default/prefs.js"));
                 Assert.Contains("HTTP server=localhost:3128", File.ReadAllText(dir + "/Opera/Opera/profile/opera6.ini"));
             }
+        }
+
+        [Fact]
+        public void InternetExplorerSetsBothKeysOrFails()
+        {
+            InetBrowser browser = new InetBrowser();
+            IeKeys();
+
+            Assert.True(browser.SetIeProxy("localhost", "3128"));
+            RegistryKey[] keys = IeKeys();
+            foreach (RegistryKey key in keys)
+            {
+                Assert.Equal(1, key.GetValue("ProxyEnable"));
+                Assert.Equal("localhost:3128", key.GetValue("ProxyServer"));
+            }
+            Assert.Equal("<local>", keys[0].GetValue("ProxyOverride"));
+            Assert.Equal("", keys[1].GetValue("ProxyOverride"));
+
+            Assert.True(browser.SetIeProxy("", "3128"));
+            keys = IeKeys();
+            foreach (RegistryKey key in keys)
+            {
+                Assert.Equal(0, key.GetValue("ProxyEnable"));
+                Assert.Equal("", key.GetValue("ProxyServer"));
+            }
+
+            Registry.CurrentUser.DeleteSubKeyTree(IeKey);
+            Assert.False(browser.SetIeProxy("localhost", "3128"));
         }
 
         [Fact]
