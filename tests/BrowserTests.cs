@@ -105,6 +105,11 @@ namespace adManager.Tests
             Assert.True(browser.SetFirefoxProxy("localhost", "0"));
             Assert.Equal("user_pref(\"network.proxy.http\", \"\");\r\n\r\nuser_pref(\"network.proxy.http_port\", 0);\r\n", File.ReadAllText(prefs));
 
+            // prefs.js is UTF-8, so a non-ASCII value must come back unchanged.
+            File.WriteAllText(prefs, "user_pref(\"browser.download.dir\", \"/home/u/Загрузки\");\r\n");
+            Assert.True(browser.SetFirefoxProxy("localhost", "3128"));
+            Assert.StartsWith("user_pref(\"browser.download.dir\", \"/home/u/Загрузки\");\r\n", File.ReadAllText(prefs));
+
             AppData(false);
             Assert.False(browser.SetFirefoxProxy("localhost", "3128"));
         }

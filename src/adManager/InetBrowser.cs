@@ -205,8 +205,8 @@ namespace adManager
                     text = bets.PCRE.preg_replace("user_pref\\(\"network\\.proxy\\.type\",\\s[0-9]*\\);", "", text);
                 }
 
-                // The whole file is rewritten using code page 1251.
-                StreamWriter w = new StreamWriter(file, false, Encoding.GetEncoding(1251));
+                // The whole file is rewritten in UTF-8 without a byte order mark, as Firefox reads it.
+                StreamWriter w = new StreamWriter(file, false, new UTF8Encoding(false));
                 w.Write(text);
                 w.Close();
                 return true;

@@ -11,13 +11,15 @@ namespace adManager
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Form1 f = null;
-            // If the form constructor throws, the program exits without starting the message loop.
+            // If the form constructor throws, the program shows the error and exits without starting
+            // the message loop.
             try
             {
                 f = new Form1(args);
             }
             catch (System.Exception e)
             {
+                MessageBox.Show(e.Message, "adManager");
                 return;
             }
             Application.Run(f);

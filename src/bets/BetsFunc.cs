@@ -189,7 +189,7 @@ namespace bets
         }
 
         public static BetsNode parseUrl(string url) {
-            BetsNode match = PCRE.preg_match(@"^(http.?://)?(((?:www.)?([^/]*))(.*))$", url);
+            BetsNode match = PCRE.preg_match(@"^(http.?://)?(((?:www\.)?([^/]*))(.*))$", url);
             if(match == null) return null;
             
             BetsNode result = new BetsNode();
