@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace adManager
 {
-    public class WinInet2
+    public partial class WinInet
     {
         /// <summary>
         /// dwBufferLength is the size of the struct in bytes.
