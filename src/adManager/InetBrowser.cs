@@ -66,8 +66,8 @@ namespace adManager
                 // The name sits inside a single-quoted WQL string, so backslashes and quotes are
                 // escaped; a'b becomes a\'b.
                 string userName = System.Windows.Forms.SystemInformation.UserName.Replace("\\", "\\\\").Replace("'", "\\'");
-                string tab = "SELECT * FROM Win32_UserAccount WHERE Name='" + userName + "'";
-                System.Management.ManagementObjectSearcher ms = new System.Management.ManagementObjectSearcher(tab);
+                string query = "SELECT * FROM Win32_UserAccount WHERE Name='" + userName + "'";
+                System.Management.ManagementObjectSearcher ms = new System.Management.ManagementObjectSearcher(query);
 
                 string sid="";
                 System.Management.ManagementObjectCollection mo = ms.Get();
@@ -133,14 +133,14 @@ namespace adManager
                     return false;
                 }
 
-                string folder1 = folder + "\\Mozilla\\Firefox\\Profiles";
+                string profilesFolder = folder + "\\Mozilla\\Firefox\\Profiles";
 
-                if (!Directory.Exists(folder1))
+                if (!Directory.Exists(profilesFolder))
                 {
                     return false;
                 }
 
-                string[] d = Directory.GetDirectories(folder1);
+                string[] d = Directory.GetDirectories(profilesFolder);
 
                 if (d == null || d.Length == 0)
                 {
@@ -176,23 +176,23 @@ namespace adManager
                 {
                     // Each \s matches exactly one whitespace character after the comma. An entry
                     // with other spacing does not match, so a new line is appended instead.
-                    string reg = "user_pref\\(\"network\\.proxy\\.http\",\\s\"[^\"]*\"\\);";
-                    string reg2 = "user_pref\\(\"network\\.proxy\\.http_port\",\\s[0-9]*\\);";
-                    string reg3 = "user_pref\\(\"network\\.proxy\\.type\",\\s[0-9]*\\);";
+                    string regHttp = "user_pref\\(\"network\\.proxy\\.http\",\\s\"[^\"]*\"\\);";
+                    string regPort = "user_pref\\(\"network\\.proxy\\.http_port\",\\s[0-9]*\\);";
+                    string regType = "user_pref\\(\"network\\.proxy\\.type\",\\s[0-9]*\\);";
 
                     // Each pref is replaced in place when present, otherwise appended with CRLF.
-                    if (bets.PCRE.is_match(reg, text))
-                         text = bets.PCRE.preg_replace(reg, "user_pref(\"network.proxy.http\", \"" + host + "\");", text);
+                    if (bets.PCRE.is_match(regHttp, text))
+                         text = bets.PCRE.preg_replace(regHttp, "user_pref(\"network.proxy.http\", \"" + host + "\");", text);
                     else
                         text = text + "user_pref(\"network.proxy.http\", \"" + host + "\");\r\n";
 
-                    if (bets.PCRE.is_match(reg2, text))
-                        text = bets.PCRE.preg_replace(reg2, "user_pref(\"network.proxy.http_port\", " + port + ");", text);
+                    if (bets.PCRE.is_match(regPort, text))
+                        text = bets.PCRE.preg_replace(regPort, "user_pref(\"network.proxy.http_port\", " + port + ");", text);
                     else
                         text = text + "user_pref(\"network.proxy.http_port\", " + port + ");\r\n";
                     
-                    if (bets.PCRE.is_match(reg3, text))
-                        text = bets.PCRE.preg_replace(reg3, "user_pref(\"network.proxy.type\", 1);", text);
+                    if (bets.PCRE.is_match(regType, text))
+                        text = bets.PCRE.preg_replace(regType, "user_pref(\"network.proxy.type\", 1);", text);
                     else
                         text = text + "user_pref(\"network.proxy.type\", 1);\r\n";
                 }
@@ -236,11 +236,11 @@ namespace adManager
                 if (folder.Equals(""))
                     return false;
 
-                string folder1 = folder + "\\Opera";
-                if (!Directory.Exists(folder1))
+                string operaFolder = folder + "\\Opera";
+                if (!Directory.Exists(operaFolder))
                    return false;
 
-                string[] dirs = Directory.GetDirectories(folder1);
+                string[] dirs = Directory.GetDirectories(operaFolder);
                
 
                 if (dirs.Length == 0)
@@ -252,10 +252,8 @@ namespace adManager
 
                     string[] files = Directory.GetFiles(path, "*.ini");
                     
-                    foreach (string s in files)
+                    foreach (string file in files)
                     {
-                        string file = s;
-
                         StreamReader r = new StreamReader(file);
                         string text = r.ReadToEnd();
                         r.Close();
