@@ -62,8 +62,7 @@ namespace Seo
                     {
                         // Splits at the first '=', so "a=b=c" gives name "a" and value "b=c".
                         string name = s.Substring(0, x);
-                        s = s.Remove(0, x + 1);
-                        string value = s;
+                        string value = s.Remove(0, x + 1);
 
                         this.items.add_by_replace(name, value);
                     }
@@ -81,8 +80,7 @@ namespace Seo
         /// </summary>
         public int getInt(string name)
         {
-            string s;
-            s = this[name];
+            string s = this[name];
             int val = 0;
             try
             {

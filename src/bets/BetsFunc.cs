@@ -112,7 +112,6 @@ namespace bets
 
             string result = BitConverter.ToString(md.Hash);
             result = result.Replace("-", "");
-            s = "";
             return result;
         }
 
@@ -148,7 +147,7 @@ namespace bets
         public static bool bitIsSet(int i, int index) {
             // Index 0 is the lowest bit, so 5 with index 2 gives true. The shift count uses only
             // its low five bits.
-            bool result = ((i >> index) & 1) == 0 ? false : true;
+            bool result = ((i >> index) & 1) != 0;
 
             return result;
         }
