@@ -11,9 +11,9 @@ namespace Ini
     {
         public string path;
 
-        public IniFile(string INIPath)
+        public IniFile(string iniPath)
         {
-            path = INIPath;
+            path = iniPath;
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace Ini
         /// value, else the key is added after the section's last line, else the section is appended
         /// with it. All other lines stay.
         /// </summary>
-        public void IniWriteValue(string Section, string Key, string Value)
+        public void IniWriteValue(string section, string key, string value)
         {
             List<string> lines = new List<string>();
             if (File.Exists(path))
@@ -35,13 +35,13 @@ namespace Ini
                 {
                     if (insert != -1)
                         break;
-                    if (String.Compare(s.TrimEnd(']').Substring(1).Trim(), Section, true) == 0)
+                    if (String.Compare(s.TrimEnd(']').Substring(1).Trim(), section, true) == 0)
                         insert = i + 1;
                 }
                 else if (insert != -1 && s.Length > 0)
                 {
                     int x = s.IndexOf("=");
-                    if (x != -1 && String.Compare(s.Substring(0, x).Trim(), Key, true) == 0)
+                    if (x != -1 && String.Compare(s.Substring(0, x).Trim(), key, true) == 0)
                     {
                         lines.RemoveAt(i);
                         insert = i;
@@ -53,10 +53,10 @@ namespace Ini
 
             if (insert == -1)
             {
-                lines.Add("[" + Section + "]");
+                lines.Add("[" + section + "]");
                 insert = lines.Count;
             }
-            lines.Insert(insert, Key + "=" + Value);
+            lines.Insert(insert, key + "=" + value);
 
             File.WriteAllText(path, String.Join("\r\n", lines.ToArray()) + "\r\n");
         }
