@@ -86,7 +86,7 @@ namespace Seo
             {
                 val = Convert.ToInt32(s);
             }
-            catch (Exception e)
+            catch (Exception)
             { }
             return val;
         }
@@ -122,7 +122,7 @@ namespace Seo
                 w.Close();
                 result = true;
             }
-            catch (Exception e)
+            catch (Exception)
             {               
             }
             return result;

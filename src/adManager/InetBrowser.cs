@@ -112,7 +112,7 @@ namespace adManager
                 WinInet.InternetSetOption(0, 39, lpBuff, (uint)lpBuff.Length);
                 return true;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             { }
 
             return false;
@@ -211,7 +211,7 @@ namespace adManager
                 w.Close();
                 return true;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             { }
 
             return false;
@@ -311,7 +311,7 @@ namespace adManager
                 }
                 return true;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             { }
 
             return false;
